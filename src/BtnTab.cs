@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Tab button used by SlidePanel; the focus methods are called on selection.
+/// </summary>
+public class BtnTab : MonoBehaviour
+{
+    public GameObject objControlPanel;
+    public int selectIndex;
+    public bool isActive;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    public void SetFocusedPanel()
+    {
+
+    }
+
+    public void SetUnfocusedPanel()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using RSG;
+
+/// <summary>
+/// This declares no members, so adding it to a GameObject has no effect.
+/// </summary>
+public class DHCPUltilities : MonoBehaviour
+{
+}

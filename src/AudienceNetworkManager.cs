@@ -1,9 +1,13 @@
 using UnityEngine;
+using AudienceNetwork;
 
 public class AudienceNetworkManager : MonoBehaviour
 {
     public string m_sBannerID;
     public string m_sInterstitialID;
+
+    public AdView m_pAdView;
+    public InterstitialAd m_pInterstitialAd;
 
     private static AudienceNetworkManager m_instance;
     public static AudienceNetworkManager Instance
@@ -39,7 +43,17 @@ public class AudienceNetworkManager : MonoBehaviour
     #region public functions
     public void InitAds()
     {
+        if (UserStorage.Instance.m_bIsNoAdsPurchased)
+        {
+            return;
+        }
 
+        m_pAdView = new AdView(m_sBannerID, AdSize.BANNER_HEIGHT_50);
+        m_pAdView.LoadAd();
+        m_pAdView.Show(AdPosition.BOTTOM);
+
+        m_pInterstitialAd = new InterstitialAd(m_sInterstitialID);
+        m_pInterstitialAd.LoadAd();
     }
     #endregion
 }

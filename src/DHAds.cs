@@ -13,6 +13,9 @@ public enum DHAdsSDK
     CYDATEC,
     UNITYADS,
     SUPERSONIC,
+    STARTAPP,
+    CHARTBOOST,
+    ADCOLONY,
 }
 
 [System.Serializable]

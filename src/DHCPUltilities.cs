@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RSG;
 
 /// <summary>
 /// This declares no members, so adding it to a GameObject has no effect.

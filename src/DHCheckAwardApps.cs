@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SimpleJSON;
 
 /// <summary>
 /// The component destroys its own GameObject after m_fTimeLimit seconds (300 by default) or once

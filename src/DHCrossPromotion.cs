@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 
 public class DHCrossPromotion : MonoBehaviour
 {
@@ -224,7 +223,7 @@ public class DHCrossPromotion : MonoBehaviour
         DHAds pAd;
         Dictionary<string, object> listSettings = Json.Deserialize(sData) as Dictionary<string, object>;
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.AdMob, listSettings["ADMOB"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.ADMOB, listSettings["ADMOB"] as Dictionary<string, object>);
         AdmobManager.Instance.m_sAndroidBannerID = pAd.m_sBannerID;
         AdmobManager.Instance.m_sAndroidInterstitialID = pAd.m_sIntersitialID;
         AdmobManager.Instance.m_sAndroidRewardVideoID = pAd.m_sRewardVideoID;
@@ -236,15 +235,15 @@ public class DHCrossPromotion : MonoBehaviour
             AdmobManager.Instance.RenewBanner();
         }
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.Facebook, listSettings["FACEBOOK"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.FACEBOOK, listSettings["FACEBOOK"] as Dictionary<string, object>);
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.UnityAds, listSettings["UNITYADS"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.UNITYADS, listSettings["UNITYADS"] as Dictionary<string, object>);
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.StartApp, listSettings["STARTAPP"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.STARTAPP, listSettings["STARTAPP"] as Dictionary<string, object>);
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.ChartBoost, listSettings["CHARTBOOST"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.CHARTBOOST, listSettings["CHARTBOOST"] as Dictionary<string, object>);
 
-        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.AdColony, listSettings["ADCOLONY"] as Dictionary<string, object>);
+        pAd = m_pProject.m_pAdsSeting.ParseAdsSetting(DHAdsSDK.ADCOLONY, listSettings["ADCOLONY"] as Dictionary<string, object>);
     }
 
     public void LoadPromoteAppsForProject()

@@ -21,6 +21,8 @@ public class PromotionServer : IDisposable
 
     /// <summary>Each analytics log received: projectid, category, message, app_id, platform_id.</summary>
     public readonly List<Dictionary<string, string>> Logs = new List<Dictionary<string, string>>();
+    /// <summary>The path of each request received.</summary>
+    public readonly List<string> Requests = new List<string>();
     public int Port { get; }
 
     public PromotionServer(int port, string dataFile = null)
@@ -70,6 +72,7 @@ public class PromotionServer : IDisposable
     void Answer(HttpListenerContext ctx)
     {
         string path = ctx.Request.Url.AbsolutePath;
+        lock (Requests) Requests.Add(path);
         var query = ctx.Request.QueryString;
         string sBase = "http://" + ctx.Request.Url.Authority + "/";
         JsonObject project = m_pData["project"].AsObject();

@@ -144,8 +144,8 @@ namespace UnityEngine
         /// <summary>The object's active-in-hierarchy state has flipped: tell it and the children it carries along.</summary>
         internal static void OnActiveChanged(GameObject go, bool bNowActive)
         {
-            List<GameObject> list = new List<GameObject>();
-            Collect(go, list);
+            List<GameObject> list = new List<GameObject> { go };
+            foreach (Transform t in go.transform.m_listChildren) Collect(t.gameObject, list);
             foreach (GameObject o in list)
             {
                 if (o.activeInHierarchy != bNowActive) continue;

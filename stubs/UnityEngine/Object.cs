@@ -150,8 +150,10 @@ namespace UnityEngine
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
+        /// <summary>The same parent again keeps the sibling place.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            if (p == m_pParent) return;
             bool bBefore = gameObject.activeInHierarchy;
             Siblings.Remove(this);
             m_pParent = p;

@@ -16,12 +16,14 @@ public class BtnTab : MonoBehaviour
 
     public void SetFocusedPanel()
     {
-
+        objControlPanel.SetActive(true);
+        isActive = true;
     }
 
     public void SetUnfocusedPanel()
     {
-
+        objControlPanel.SetActive(false);
+        isActive = false;
     }
 
     // Update is called once per frame

@@ -13,7 +13,14 @@ public class GameIntroManager : MonoBehaviour
     #region Unity functions
     void Start()
     {
-        
+        if (m_instance == null)
+        {
+            m_instance = this;
+        }
+        else if (m_instance != this)
+        {
+            Destroy(gameObject);
+        }
     }
 
     void Update()

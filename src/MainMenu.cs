@@ -104,7 +104,7 @@ public class MainMenu : MonoBehaviour
 	{
 		if (pButton == m_pBtnHelp)
 		{
-			
+			GameIntroManager.Instance.ShowIntro(true);
 		}
 		else if (pButton == m_pBtnMusic)
 		{

@@ -95,11 +95,11 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// When the source is not playing, a new random track starts rather than the paused one.
+    /// Continues the paused track; a new random track starts only when none was started.
     /// </summary>
     public void ResumeGameMusic()
     {
-        if (m_pMusicSource.isPlaying)
+        if (m_pMusicSource.clip != null)
         {
             m_pMusicSource.UnPause();
         }

@@ -24,9 +24,6 @@ public class UserStorage : MonoBehaviour
     // 인앱 구매 노광고 여부
     public bool m_bIsNoAdsPurchased;
 
-    /// <summary>
-    /// LoadData and SaveData never touch m_bUseSound, so it keeps its field value in each session.
-    /// </summary>
     public bool m_bUseSound = true;
     public bool m_bUseMusic = true;
 
@@ -56,6 +53,7 @@ public class UserStorage : MonoBehaviour
         m_nBestScore = PlayerPrefs.GetInt("m_nBestScore");
         // Missing keys read as 0, so flags come back false until they are first saved.
         m_bUseMusic = System.Convert.ToBoolean(PlayerPrefs.GetInt("m_bUseMusic"));
+        m_bUseSound = System.Convert.ToBoolean(PlayerPrefs.GetInt("m_bUseSound"));
         // A fresh install reads 0 here. The increment below makes it 1, which triggers the
         // first-run defaults.
         m_nOpenAppCount = PlayerPrefs.GetInt("m_nOpenAppCount");
@@ -70,10 +68,10 @@ public class UserStorage : MonoBehaviour
         {
             m_bUseMusic = true;
             m_bUseSound = true;
-            // Stores the count of 1 so the defaults apply only once. Later increments persist only
-            // when SaveData runs again.
-            SaveData();
         }
+
+        // Stores the count at each launch, so the defaults apply only once.
+        SaveData();
     }
 
     /** 저장된 게임 데이터를 모두 기록 */
@@ -81,6 +79,7 @@ public class UserStorage : MonoBehaviour
     {
         PlayerPrefs.SetInt("m_nBestScore", m_nBestScore);
         PlayerPrefs.SetInt("m_bUseMusic", System.Convert.ToInt32(m_bUseMusic));
+        PlayerPrefs.SetInt("m_bUseSound", System.Convert.ToInt32(m_bUseSound));
         PlayerPrefs.SetInt("m_nOpenAppCount", m_nOpenAppCount);
         PlayerPrefs.SetInt("m_bGPGSingedIn", System.Convert.ToInt32(m_bGPGSingedIn));
         PlayerPrefs.SetInt("m_bIsNoAdsPurchased", System.Convert.ToInt32(m_bIsNoAdsPurchased));

@@ -83,11 +83,11 @@ public class DHCrossPromotionManager : MonoBehaviour
 
         if (bShow)
         {
-            m_objBanner.GetComponent<DHPromoteIcons>().Show();
+            m_objBanner.GetComponent<DHPromoteBanner>().Show();
         }
         else
         {
-            m_objBanner.GetComponent<DHPromoteIcons>().Hide();
+            m_objBanner.GetComponent<DHPromoteBanner>().Hide();
         }
     }
 

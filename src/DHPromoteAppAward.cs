@@ -86,6 +86,9 @@ public class DHPromoteAppAward : MonoBehaviour
     void OnDisable()
     {
         this.m_pSlectItem.OnItemSelect.RemoveAllListeners();
+        this.m_pSlectItem.OnItemChanged.RemoveAllListeners();
+        this.m_pBtnCheckReward.onClick.RemoveAllListeners();
+        this.m_pBtnClose.onClick.RemoveAllListeners();
     }
 
     // Event
@@ -119,6 +122,10 @@ public class DHPromoteAppAward : MonoBehaviour
 
         // open url
         DHCrossPromotion.Instance.OpenStoreURL(m_listDHApps[nIndex]);
+
+        // track the install of the opened app
+        GameObject objTrack = Instantiate(m_prefTrackAward);
+        objTrack.GetComponent<DHCheckAwardApps>().OnSetTrackInfo(m_listDHApps[nIndex].m_sPlayStoreLink);
 
     }
     void OnAppChanged()

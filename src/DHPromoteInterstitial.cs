@@ -142,6 +142,8 @@ public class DHPromoteInterstitial : MonoBehaviour {
 
                 // Apps with neither interstitial get the default sprite. Only LandscapeLeft and
                 // Portrait set an image; other orientations keep the sprite already on the image.
+                // The flag is cleared below while the app's image for the orientation is missing.
+                m_bIsLoadedInfo = true;
                 if (m_pDHApp.bHasInterstitialPortrait || m_pDHApp.bHasInterstititaLandscape )
                 {
 
@@ -152,6 +154,10 @@ public class DHPromoteInterstitial : MonoBehaviour {
                             m_pImgAppInterstitial.GetComponent<ImageLoading>().SetSprite(m_pDHApp.GetImageInterstitialLandscape());
 
                         }
+                        else if (m_pDHApp.bHasInterstititaLandscape)
+                        {
+                            m_bIsLoadedInfo = false;
+                        }
                     }
                     else
                     {
@@ -160,6 +166,10 @@ public class DHPromoteInterstitial : MonoBehaviour {
                             if (m_pDHApp.GetImageInterstitialPortrait() != null)
                             {
                                 m_pImgAppInterstitial.GetComponent<ImageLoading>().SetSprite(m_pDHApp.GetImageInterstitialPortrait());
+                            }
+                            else if (m_pDHApp.bHasInterstitialPortrait)
+                            {
+                                m_bIsLoadedInfo = false;
                             }
                         }
 
@@ -181,9 +191,6 @@ public class DHPromoteInterstitial : MonoBehaviour {
 
                 m_pTxtAppTitle.text = m_pDHApp.m_sTitle;
                 m_pTxtShortTitle.text = m_pDHApp.m_sDescription;
-                // Only the icon decides the loaded flag; the interstitial image is not checked
-                // here.
-                m_bIsLoadedInfo = true;
             
 
 

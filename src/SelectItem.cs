@@ -151,10 +151,10 @@ IPointerEnterHandler
             m_objDotActive.transform.SetAsLastSibling();
         }
 
-        // The second call wins, selecting index 0 for START; the first only makes sure a current
-        // item exists.
+        // The second call wins, selecting the item of m_eSelectedPosition; the first only makes
+        // sure a current item exists.
         SetCurrentIndex(0);
-        SetDefaultIndex(SelectedPosition.START);
+        SetDefaultIndex(m_eSelectedPosition);
     }
 
     void OnDotBaseClick(GameObject objDotBase)
@@ -237,8 +237,10 @@ IPointerEnterHandler
     {
         Debug.Log(obj.selectIndex);
         // Clicking the item already current counts as selecting it; any other item counts as
-        // changing to it.
-        if (m_nCurrentIndex == obj.selectIndex)
+        // changing to it. The index changes first, so listeners read the new one.
+        int nLastIndex = m_nCurrentIndex;
+        SetCurrentIndex(obj.selectIndex);
+        if (nLastIndex == obj.selectIndex)
         {
             OnItemSelect.Invoke();
         }
@@ -246,7 +248,6 @@ IPointerEnterHandler
         {
             OnItemChanged.Invoke();
         }
-        SetCurrentIndex(obj.selectIndex);
     }
 
     public void OnPointerDown(PointerEventData eventData)
@@ -478,8 +479,8 @@ IPointerEnterHandler
             }
 
             // Items nearer the current one get higher sibling indexes so they draw on top: with 5
-            // items, offset 0 goes to 5 and offset 2 to 3.
-            rect.SetSiblingIndex(Mathf.Abs(m_listObjChildren.Count - offsetLast));
+            // items, offset 0 goes to 5 and offset 2 or -2 to 3.
+            rect.SetSiblingIndex(m_listObjChildren.Count - Mathf.Abs(offsetLast));
 
             if (nIndex != m_nCurrentIndex)
             {

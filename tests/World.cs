@@ -87,7 +87,12 @@ public sealed class World : IDisposable
         foreach (string c in commands) Host.Execute(c);
     }
 
-    public static GameObject Find(string name) { return Engine.AllObjects().First(g => g.name == name); }
+    /// <summary>An object by name, or by PARENT/NAME.</summary>
+    public static GameObject Find(string name)
+    {
+        string[] p = name.Split('/');
+        return Engine.AllObjects().First(g => g.name == p[^1] && (p.Length == 1 || g.transform.parent.name == p[0]));
+    }
     public static bool Shown(string name) { return Engine.AllObjects().Any(g => g.name == name && g.activeInHierarchy); }
 
     public void Dispose()

@@ -4,8 +4,9 @@
 set -e
 cd "$(dirname "$0")/.."
 PORT=${PORT:-8765}
-dotnet build -nologo -v q examples/MenuExample/MenuExample.csproj
-dotnet build -nologo -v q stubs/PromotionServer/PromotionServer.csproj
+for project in examples/MenuExample/MenuExample.csproj stubs/PromotionServer/PromotionServer.csproj; do
+  dotnet build -nologo -v q "$project" >/dev/null || dotnet build -nologo -v q "$project"
+done
 dotnet stubs/PromotionServer/bin/Debug/net10.0/PromotionServer.dll "$PORT" &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT

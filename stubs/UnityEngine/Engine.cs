@@ -395,11 +395,10 @@ namespace UnityEngine
         static readonly Stopwatch s_pClock = Stopwatch.StartNew();
         public static float deltaTime { get; internal set; }
         public static float time { get { return (float)Engine.TimeNow; } }
-        public static float fixedDeltaTime { get { return Engine.FixedStep; } }
         public static float realtimeSinceStartup { get { return (float)s_pClock.Elapsed.TotalSeconds; } }
     }
 
-    public enum KeyCode { None, A, I, Escape, LeftArrow, RightArrow, Space, Return }
+    public enum KeyCode { None, A, I, Escape, LeftArrow, RightArrow }
 
     public static class Input
     {

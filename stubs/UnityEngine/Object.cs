@@ -143,7 +143,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get { return m_pParent; } set { SetParent(value); } }
+        public Transform parent { get { return m_pParent; } }
         public int childCount { get { return m_listChildren.Count; } }
         public Transform GetChild(int index) { return m_listChildren[index]; }
         List<Transform> Siblings { get { return m_pParent != null ? m_pParent.m_listChildren : Engine.Roots; } }

@@ -188,15 +188,10 @@ public class PanelTests
         Assert.Equal(new[] { "RewardApp2", "RewardApp1", "RewardApp0" }, World.Find("Carousel/Content").transform.Cast<Transform>().Select(t => t.name));
         Assert.Equal((0f, 1f), (items[0].vEndPos.x, items[0].vEndScale.x));
         Assert.Equal(201f, items[1].vEndPos.x);
-        Assert.Equal((402f, 0.5f), (items[2].vEndPos.x, items[2].vEndScale.x), new Near());
+        Assert.Equal(402f, items[2].vEndPos.x);
+        Assert.Equal(0.5f, items[2].vEndScale.x, 0.01f);
         Assert.Equal(360f - 402 * 0.06f * 0.2f, items[2].vEndRotation.eulerAngles.y, 2);
         Assert.Equal(World.Find("Dot").GetComponent<AnimUI>().vEndPos, World.Find("DotActive").GetComponent<AnimUI>().vEndPos);
         Assert.Equal(-50f, World.Find("DotActive").GetComponent<RectTransform>().anchoredPosition.x, 0);
-    }
-
-    class Near : IEqualityComparer<(float, float)>
-    {
-        public bool Equals((float, float) a, (float, float) b) { return System.Math.Abs(a.Item1 - b.Item1) + System.Math.Abs(a.Item2 - b.Item2) < 0.01f; }
-        public int GetHashCode((float, float) a) { return 0; }
     }
 }

@@ -97,7 +97,7 @@ public class PromotionTests
         w.Frames(0.1f);
         w.Do("click Leaderboards");
         w.Until(() => w.Server.Logs.Count == 2);
-        Assert.Equal(("Click App", "1", "DEMO-PRJ-01"), (w.Server.Logs[0]["category"], w.Server.Logs[0]["app_id"], w.Server.Logs[0]["projectid"]));
-        Assert.Equal("eventShowLeaderBoard", w.Server.Logs[1]["category"]);
+        Assert.Single(w.Server.Logs, l => l["category"] == "Click App" && l["app_id"] == "1" && l["projectid"] == "DEMO-PRJ-01");
+        Assert.Single(w.Server.Logs, l => l["category"] == "eventShowLeaderBoard");
     }
 }

@@ -47,7 +47,7 @@ public class AdmobManager : MonoBehaviour
     #region public functions
     public void InitAds()
     {
-        MobileAds.Initialize(m_sAndroidBannerID);
+        MobileAds.Initialize();
         RenewBanner();
     }
 

@@ -21,7 +21,8 @@ namespace GoogleMobileAds.Api
 
     public static class MobileAds
     {
-        public static void Initialize(string appId) { Console.WriteLine("[admob] initialized"); }
+        // The app id comes from the Android manifest, as with the real SDK.
+        public static void Initialize() { Console.WriteLine("[admob] initialized"); }
     }
 
     public class BannerView

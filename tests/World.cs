@@ -93,7 +93,7 @@ public sealed class World : IDisposable
         string[] p = name.Split('/');
         return Engine.AllObjects().First(g => g.name == p[^1] && (p.Length == 1 || g.transform.parent.name == p[0]));
     }
-    public static bool Shown(string name) { return Engine.AllObjects().Any(g => g.name == name && g.activeInHierarchy); }
+    public static bool Shown(string name) { return Host.FindActive(name) != null; }
 
     public void Dispose()
     {

@@ -40,7 +40,8 @@ public class Host
         return true;
     }
 
-    static GameObject FindActive(string name, int n = 1)
+    /// <summary>The n-th active object of that name, in draw order, or null.</summary>
+    public static GameObject FindActive(string name, int n = 1)
     {
         return Engine.AllObjects().Where(go => go.name == name && go.activeInHierarchy).Skip(n - 1).FirstOrDefault();
     }

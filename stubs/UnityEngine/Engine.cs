@@ -207,7 +207,7 @@ namespace UnityEngine
                     o.m_bDestroyed = true;
                     foreach (Component c in o.m_listComponents) c.m_bDestroyed = true;
                 }
-                (go.transform.parent != null ? go.transform.parent.m_listChildren : Roots).Remove(go.transform);
+                go.transform.Siblings.Remove(go.transform);
             }
             else if (obj is Component comp)
             {

@@ -146,7 +146,7 @@ namespace UnityEngine
         public Transform parent { get { return m_pParent; } }
         public int childCount { get { return m_listChildren.Count; } }
         public Transform GetChild(int index) { return m_listChildren[index]; }
-        List<Transform> Siblings { get { return m_pParent != null ? m_pParent.m_listChildren : Engine.Roots; } }
+        internal List<Transform> Siblings { get { return m_pParent != null ? m_pParent.m_listChildren : Engine.Roots; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 

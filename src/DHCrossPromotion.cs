@@ -166,6 +166,7 @@ public class DHCrossPromotion : MonoBehaviour
                 AdmobManager.Instance.RenewBanner();
 
                 Debug.LogWarning("DHCrossPromotion: Got problem while load project cached file!");
+                OnLoadProjectInfoFailed.Invoke();
                 yield break;
             }
 
@@ -351,12 +352,9 @@ public class DHCrossPromotion : MonoBehaviour
             if (N_App == "")
             {
                 Debug.LogWarning("DHCrossPromotion: Got problem while load app cached file!");
+                OnLoadAppInfoFailed.Invoke();
                 yield break;
             }
-        }
-        else
-        {
-            OnLoadAppInfoFailed.Invoke();
         }
 
         Debug.Log("DHCrossPromotion: New banner data - " + N_App);
@@ -385,12 +383,9 @@ public class DHCrossPromotion : MonoBehaviour
             if (N_App == "")
             {
                 Debug.LogWarning("DHCrossPromotion: Got problem while load app cached file!");
+                OnLoadAppInfoFailed.Invoke();
                 yield break;
             }
-        }
-        else
-        {
-            OnLoadAppInfoFailed.Invoke();
         }
 
         Debug.Log("DHCrossPromotion: New data - " + N_App);
@@ -415,7 +410,7 @@ public class DHCrossPromotion : MonoBehaviour
             fs = File.Create(sPath);
         }
 
-        byte[] info = Encoding.ASCII.GetBytes(sData);
+        byte[] info = Encoding.UTF8.GetBytes(sData);
         fs.Write(info, 0, info.Length);
         fs.SetLength(info.Length);
         fs.Close();
@@ -459,11 +454,11 @@ public class DHCrossPromotion : MonoBehaviour
             }
             else if (eImgType == GameImageType.InterstitialLandscape)
             {
-                pDHApp.m_bIsLoadingInterstitialPortrait = false;
+                pDHApp.m_bIsLoadingInterstitialLandscape = false;
             }
             else if (eImgType == GameImageType.InterstitialPortrait)
             {
-                pDHApp.m_bIsLoadingInterstitialLandscape = false;
+                pDHApp.m_bIsLoadingInterstitialPortrait = false;
             }
             Debug.LogWarning("DHCrosspromotion: Couldnt download image for " + pDHApp.m_sTitle + ", " + eImgType);
             yield break;
@@ -492,12 +487,12 @@ public class DHCrossPromotion : MonoBehaviour
         else if (eImgType == GameImageType.InterstitialLandscape)
         {
             pDHApp.m_pSpriteInterstitialLandscape = image;
-            pDHApp.m_bIsLoadingInterstitialPortrait = false;
+            pDHApp.m_bIsLoadingInterstitialLandscape = false;
         }
         else if (eImgType == GameImageType.InterstitialPortrait)
         {
             pDHApp.m_pSpriteInterstitialPortrait = image;
-            pDHApp.m_bIsLoadingInterstitialLandscape = false;
+            pDHApp.m_bIsLoadingInterstitialPortrait = false;
         }
     }
     #endregion
@@ -677,10 +672,10 @@ public class DHCrossPromotion : MonoBehaviour
             m_pProject.m_sDescription = N_Project["description"] as string;
             m_pProject.m_bActivated = false;
             m_pProject.m_bIsUseBanner = ConvertBoolean(N_Project["useBanner"] as string);
-            m_pProject.m_bIsUseIcons = ConvertBoolean(N_Project["useInterstitial"] as string);
-            m_pProject.m_bIsUseInterstitial = ConvertBoolean(N_Project["useIcons"] as string);
-            m_pProject.m_bIsUseListApp = ConvertBoolean(N_Project["useReward"] as string);
-            m_pProject.m_bIsUseReward = ConvertBoolean(N_Project["useListApp"] as string);
+            m_pProject.m_bIsUseIcons = ConvertBoolean(N_Project["useIcons"] as string);
+            m_pProject.m_bIsUseInterstitial = ConvertBoolean(N_Project["useInterstitial"] as string);
+            m_pProject.m_bIsUseListApp = ConvertBoolean(N_Project["useListApp"] as string);
+            m_pProject.m_bIsUseReward = ConvertBoolean(N_Project["useReward"] as string);
 
             DHCrossPromotionSetting.Instance.m_bIsUseCrossBanner = m_pProject.m_bIsUseBanner;
             DHCrossPromotionSetting.Instance.m_bIsUseCrossInterstitial = m_pProject.m_bIsUseInterstitial;
@@ -720,10 +715,10 @@ public class DHCrossPromotion : MonoBehaviour
             m_pProject.m_sDescription = N_Project["description"] as string;
             m_pProject.m_bActivated = false;
             m_pProject.m_bIsUseBanner = ConvertBoolean(N_Project["useBanner"] as string);
-            m_pProject.m_bIsUseIcons = ConvertBoolean(N_Project["useInterstitial"] as string);
-            m_pProject.m_bIsUseInterstitial = ConvertBoolean(N_Project["useIcons"] as string);
-            m_pProject.m_bIsUseListApp = ConvertBoolean(N_Project["useReward"] as string);
-            m_pProject.m_bIsUseReward = ConvertBoolean(N_Project["useListApp"] as string);
+            m_pProject.m_bIsUseIcons = ConvertBoolean(N_Project["useIcons"] as string);
+            m_pProject.m_bIsUseInterstitial = ConvertBoolean(N_Project["useInterstitial"] as string);
+            m_pProject.m_bIsUseListApp = ConvertBoolean(N_Project["useListApp"] as string);
+            m_pProject.m_bIsUseReward = ConvertBoolean(N_Project["useReward"] as string);
 
             DHCrossPromotionSetting.Instance.m_bIsUseCrossBanner = m_pProject.m_bIsUseBanner;
             DHCrossPromotionSetting.Instance.m_bIsUseCrossInterstitial = m_pProject.m_bIsUseInterstitial;

@@ -15,12 +15,13 @@ public class PromotionTests
         MenuScene s = w.Menu();
         s.m_pSetting.m_bIsUseCrossBanner = s.m_pSetting.m_bIsUseCrossReward = false;
         s.m_pSetting.m_nCategoryID = 2;
-        int finished = 0, appsFinished = 0;
+        int finished = 0, appsFinished = 0, appsFailed = 0;
         s.m_pCrossPromotion.OnLoadProjectInfoFinish.AddListener(() => finished++);
         s.m_pCrossPromotion.OnLoadAppInfoFinish.AddListener(() => appsFinished++);
+        s.m_pCrossPromotion.OnLoadAppInfoFailed.AddListener(() => appsFailed++);
         w.Until(() => DHCrossPromotion.Instance.m_bIsDataReady);
 
-        Assert.Equal((1, 1, "Menu Demo"), (finished, appsFinished, s.m_pCrossPromotion.m_pProject.m_sName));
+        Assert.Equal((1, 1, 0, "Menu Demo"), (finished, appsFinished, appsFailed, s.m_pCrossPromotion.m_pProject.m_sName));
         Assert.True(s.m_pSetting.m_bIsUseCrossBanner && s.m_pSetting.m_bIsUseCrossReward && s.m_pSetting.m_bIsUseCrossListApp);
         DHAdSetting ads = s.m_pCrossPromotion.m_pProject.m_pAdsSeting;
         Assert.True(ads.GetAdsSetting(DHAdsSDK.ADMOB).m_bIsUseSDK && !ads.GetAdsSetting(DHAdsSDK.FACEBOOK).m_bIsUseSDK);
@@ -32,8 +33,10 @@ public class PromotionTests
         s = w.Menu();
         s.m_pSetting.m_bIsUseCategory = false;
         s.m_pSetting.m_sAppIDs = "1,3";
+        s.m_pCrossPromotion.OnLoadAppInfoFailed.AddListener(() => appsFailed++);
         w.Until(() => DHCrossPromotion.Instance.m_bIsDataReady);
         Assert.Equal("Fruit Blade,Bubble Pop", Titles());
+        Assert.Equal(0, appsFailed);
     }
 
     [Fact]
@@ -84,6 +87,11 @@ public class PromotionTests
         Assert.Equal(128, app.GetIcon().texture.width);
         Assert.Single(w.Server.Requests, r => r.EndsWith("fruitblade-portrait-480x800.png"));
         Assert.Single(w.Server.Requests, r => r.EndsWith("fruitblade-icon-128x128.png"));
+
+        // A landscape image alone: its own loading flag ends with the download.
+        DHApp wide = DHCrossPromotion.Instance.m_listPromoteApps[3];
+        w.Until(() => wide.GetImageInterstitialLandscape() != null);
+        Assert.False(wide.m_bIsLoadingInterstitialLandscape);
     }
 
     [Fact]

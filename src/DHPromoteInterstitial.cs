@@ -140,14 +140,14 @@ public class DHPromoteInterstitial : MonoBehaviour {
             if (m_pDHApp.GetIcon() != null)
             {
 
-                // Apps with neither interstitial get the default sprite. Only LandscapeLeft and
-                // Portrait set an image; other orientations keep the sprite already on the image.
+                // Apps with neither interstitial get the default sprite. Either landscape picks the
+                // landscape image and either portrait the portrait one.
                 // The flag is cleared below while the app's image for the orientation is missing.
                 m_bIsLoadedInfo = true;
                 if (m_pDHApp.bHasInterstitialPortrait || m_pDHApp.bHasInterstititaLandscape )
                 {
 
-                    if (Screen.orientation == ScreenOrientation.LandscapeLeft)
+                    if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
                     {
                         if (m_pDHApp.GetImageInterstitialLandscape() != null)
                         {
@@ -161,7 +161,7 @@ public class DHPromoteInterstitial : MonoBehaviour {
                     }
                     else
                     {
-                        if (Screen.orientation == ScreenOrientation.Portrait)
+                        if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
                         {
                             if (m_pDHApp.GetImageInterstitialPortrait() != null)
                             {

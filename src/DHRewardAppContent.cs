@@ -88,9 +88,9 @@ public class DHRewardAppContent : MonoBehaviour {
 
 
 
-                // Handles only Landscape and Portrait. An app without an image for the orientation
+                // Either landscape or either portrait. An app without an image for the orientation
                 // shows the default banner.
-                if (Screen.orientation == ScreenOrientation.Landscape)
+                if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
                 {
                     if (m_pDHApp.bHasInterstititaLandscape)
                     {
@@ -113,7 +113,7 @@ public class DHRewardAppContent : MonoBehaviour {
                 }
                 else
                 {
-                    if (Screen.orientation == ScreenOrientation.Portrait)
+                    if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
                     {
                         if (m_pDHApp.bHasInterstitialPortrait)
                         {

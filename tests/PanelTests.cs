@@ -50,11 +50,12 @@ public class PanelTests
         using World w = new World();
         w.LoadedMenu();
         DHPromoteInterstitial inter = World.Find("PromoInterstitial").GetComponent<DHPromoteInterstitial>();
-        string[] shown = new string[3];
-        long[] ids = { 1, 1, 3 };
-        for (int i = 0; i < 3; i++)
+        string[] shown = new string[4];
+        long[] ids = { 1, 1, 3, 1 };
+        ScreenOrientation[] orientations = { ScreenOrientation.PortraitUpsideDown, ScreenOrientation.Landscape, ScreenOrientation.Portrait, ScreenOrientation.LandscapeRight };
+        for (int i = 0; i < 4; i++)
         {
-            Screen.orientation = i == 1 ? ScreenOrientation.Landscape : ScreenOrientation.Portrait;
+            Screen.orientation = orientations[i];
             inter.ReloadPromoteInterstitial(ids[i]);
             DHCrossPromotionManager.Instance.ShowInterstitial(true);
             w.Until(() => inter.m_bIsLoadedInfo);
@@ -72,7 +73,8 @@ public class PanelTests
         Assert.Equal(new[] {
             "fruitblade-portrait-480x800.png fruitblade-icon-128x128.png Fruit Blade",
             "fruitblade-landscape-800x480.png fruitblade-icon-128x128.png Fruit Blade",
-            "default-interstitial.png bubblepop-icon-128x128.png Bubble Pop" }, shown);
+            "default-interstitial.png bubblepop-icon-128x128.png Bubble Pop",
+            "fruitblade-landscape-800x480.png fruitblade-icon-128x128.png Fruit Blade" }, shown);
     }
 
     [Fact]
@@ -123,8 +125,17 @@ public class PanelTests
         award.OnReadyForReward.AddListener(() => events += "R");
         award.OnRewarded.AddListener(() => events += "D");
         award.OnCannotReward.AddListener(() => events += "C");
+        Screen.orientation = bInstalled ? ScreenOrientation.LandscapeRight : ScreenOrientation.PortraitUpsideDown;
         w.Do("key A");
         w.Until(() => award.m_bIsLoadedInfo);
+        DHRewardAppContent[] slots = Enumerable.Range(0, MenuScene.RewardApps).Select(i => World.Find("RewardApp" + i).GetComponent<DHRewardAppContent>()).ToArray();
+        w.Until(() => slots.All(c => c.m_bIsLoadedInfo));
+        foreach (DHRewardAppContent c in slots)
+        {
+            bool bHasImage = bInstalled ? c.m_pDHApp.bHasInterstititaLandscape : c.m_pDHApp.bHasInterstitialPortrait;
+            Sprite image = bInstalled ? c.m_pDHApp.m_pSpriteInterstitialLandscape : c.m_pDHApp.m_pSpriteInterstitialPortrait;
+            Assert.Equal(bHasImage ? image : c.m_pSpriteDefaultBanner, c.m_pImgBanner.m_pImgMain.sprite);
+        }
         DHApp current = award.m_listDHApps[0];
         Assert.Equal("Install " + current.m_sTitle + " to get 20 coin!", Text("Reward"));
         Assert.Equal(MenuScene.RewardApps, Enumerable.Range(0, MenuScene.RewardApps).Select(i => Text("RewardApp" + i + "/Title")).Distinct().Count());

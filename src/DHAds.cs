@@ -73,8 +73,8 @@ public class DHAdSetting
 
         DHAds ads = new DHAds(eSdk);
 
-        // A failure part-way through keeps the fields already set and skips the rest; the result
-        // is still stored and returned.
+        // A failure part-way through keeps the fields already set and skips the rest; it is logged,
+        // and the result is still stored and returned.
         try
         {
 
@@ -126,9 +126,9 @@ public class DHAdSetting
             }
 
         }
-        catch(Exception)
+        catch(Exception e)
         {
-
+            Debug.LogWarning("DHAdSetting: Couldnt parse " + eSdk + " settings, " + e.Message);
         }
 
 

@@ -107,6 +107,7 @@ public class DHPromoteIcons : MonoBehaviour {
             {
                 Debug.Log("DHPromoteBanner: Banner reloaded!");
                 m_fTimer = 0;
+                m_listDHApps = new List<DHApp>();
                 m_bIsLoadedInfo = false;
             }
         }

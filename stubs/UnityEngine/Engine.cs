@@ -159,11 +159,16 @@ namespace UnityEngine
 
         static void Deactivate(MonoBehaviour b)
         {
+            StopCoroutines(b);
+            Send(b, "OnDisable");
+        }
+
+        internal static void StopCoroutines(MonoBehaviour b)
+        {
             foreach (Coroutine c in s_listCoroutines)
             {
                 if (c.m_pOwner == b) c.m_bDone = true;
             }
-            Send(b, "OnDisable");
         }
 
         static void Collect(GameObject go, List<GameObject> list)
@@ -204,6 +209,10 @@ namespace UnityEngine
                 if (go.activeInHierarchy) OnActiveChanged(go, false);
                 foreach (GameObject o in Walk(go.transform).ToList())
                 {
+                    foreach (Component c in o.m_listComponents.ToArray())
+                    {
+                        if (c is MonoBehaviour b && b.m_bAwoken) Send(b, "OnDestroy");
+                    }
                     o.m_bDestroyed = true;
                     foreach (Component c in o.m_listComponents) c.m_bDestroyed = true;
                 }
@@ -212,6 +221,7 @@ namespace UnityEngine
             else if (obj is Component comp)
             {
                 if (comp is MonoBehaviour b && IsLive(b)) Deactivate(b);
+                if (comp is MonoBehaviour d && d.m_bAwoken) Send(d, "OnDestroy");
                 comp.m_bDestroyed = true;
                 comp.gameObject.m_listComponents.Remove(comp);
             }

@@ -16,6 +16,7 @@ namespace UnityEngine
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp(t, 0, 1)); }
         public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
         public static float Distance(Vector2 a, Vector2 b) { return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y)); }
         public override bool Equals(object o) { return o is Vector2 v && this == v; }
@@ -79,6 +80,8 @@ namespace UnityEngine
         }
 
         static float Wrap(double a) { a %= 360; return (float)(a < 0 ? a + 360 : a); }
+
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp(t, 0, 1)); }
 
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {

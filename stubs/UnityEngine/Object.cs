@@ -68,6 +68,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (m_bDestroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_bActiveSelf == value) return;
             bool bBefore = activeInHierarchy;
             m_bActiveSelf = value;
@@ -129,6 +130,12 @@ namespace UnityEngine
         internal bool m_bStarted;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public enum Space { World = 0, Self = 1 }

@@ -123,23 +123,23 @@ IPointerEnterHandler
                 GameObject child = m_objContent.transform.GetChild(ix).gameObject;
                 AddItem(child);
             }
+        }
 
-            // Create dot base
-            if (m_bIsUseIndicator)
+        // Create dot base, one per child however the items were added
+        if (m_bIsUseIndicator)
+        {
+            // The template dot is reused as dot 0, so only count minus one clones are made.
+            m_listObjDotBase.Add(m_objDotBase);
+            m_objDotBase.GetComponent<AnimUI>().selectIndex = 0;
+            m_objDotBase.GetComponent<Button>().onClick.AddListener(() => { OnDotBaseClick(m_objDotBase); });
+            for (int ix = 1; ix < m_nListLength; ix++)
             {
-                // The template dot is reused as dot 0, so only count minus one clones are made.
-                m_listObjDotBase.Add(m_objDotBase);
-                m_objDotBase.GetComponent<AnimUI>().selectIndex = 0;
-                m_objDotBase.GetComponent<Button>().onClick.AddListener(() => { OnDotBaseClick(m_objDotBase); });
-                for (int ix = 1; ix < m_nListLength; ix++)
-                {
-                    GameObject pDotBase = Instantiate(m_objDotBase);
-                    pDotBase.transform.SetParent(m_objDotContainer.transform, false);
-                    pDotBase.GetComponent<AnimUI>().selectIndex = ix;
-                    // The clone is captured per iteration, so each listener reports its own dot.
-                    pDotBase.GetComponent<Button>().onClick.AddListener(() => { OnDotBaseClick(pDotBase); });
-                    m_listObjDotBase.Add(pDotBase);
-                }
+                GameObject pDotBase = Instantiate(m_objDotBase);
+                pDotBase.transform.SetParent(m_objDotContainer.transform, false);
+                pDotBase.GetComponent<AnimUI>().selectIndex = ix;
+                // The clone is captured per iteration, so each listener reports its own dot.
+                pDotBase.GetComponent<Button>().onClick.AddListener(() => { OnDotBaseClick(pDotBase); });
+                m_listObjDotBase.Add(pDotBase);
             }
         }
 

@@ -179,6 +179,31 @@ public class PanelTests
     }
 
     [Fact]
+    public void CarouselFilledByItsCallerGetsADotPerItem()
+    {
+        using World w = new World();
+        SelectItem carousel = new GameObject("Carousel").AddComponent<SelectItem>();
+        carousel.m_bIsInitListFromChilds = false;
+        carousel.m_objContent = new GameObject("Content");
+        carousel.m_objDotContainer = new GameObject("Dots");
+        carousel.m_objDotBase = new GameObject("Dot");
+        carousel.m_objDotBase.transform.SetParent(carousel.m_objDotContainer.transform);
+        carousel.m_objDotBase.AddComponent<Button>();
+        carousel.m_objDotBase.AddComponent<AnimUI>();
+        carousel.m_objDotActive = new GameObject("DotActive");
+        carousel.m_objDotActive.AddComponent<AnimUI>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject item = new GameObject("Item" + i);
+            item.AddComponent<Item>();
+            carousel.AddItem(item);
+        }
+        w.Frames(0.1f);
+        w.Do("click Dot(Clone) 2");
+        Assert.Equal((2, 50f), (carousel.nCurrentIndex, carousel.m_objDotActive.GetComponent<AnimUI>().vEndPos.x));
+    }
+
+    [Fact]
     public void CarouselMovesBySwipeKeysDotsAndTapsAndReportsTheNewIndex()
     {
         using World w = new World();

@@ -27,16 +27,16 @@ public class MainMenu : MonoBehaviour
 		m_pBtnAchievements.onClick.AddListener (() => OnButtonClick(m_pBtnAchievements));
 		m_pBtnLeaderBoards.onClick.AddListener (() => OnButtonClick(m_pBtnLeaderBoards));
 
-		DHCrossPromotion.Instance.OnLoadProjectInfoFinish.AddListener (() => OnProjectInfoLoaded());
+		DHCrossPromotion.Instance.OnLoadProjectInfoFinish.AddListener (OnProjectInfoLoaded);
 
 		if (GPGService.Instance != null)
 		{
-			GPGService.Instance.OnSignInSuccess.AddListener (() => OnGPGSignedComplete ());
+			GPGService.Instance.OnSignInSuccess.AddListener (OnGPGSignedComplete);
 		}
 
 		if (IAPManager.Instance != null)
 		{
-			IAPManager.Instance.OnPurchasedNoAds.AddListener (() => OnPurchaseNoADs());
+			IAPManager.Instance.OnPurchasedNoAds.AddListener (OnPurchaseNoADs);
 		}
 
 		// The load event may have fired before this listener was added, so check the flag now as
@@ -57,7 +57,7 @@ public class MainMenu : MonoBehaviour
 
 		// A session that is already signed in will not raise OnSignInSuccess again, so apply that
 		// state directly.
-		if (GPGService.Instance.m_bGPGSignedIn)
+		if (GPGService.Instance != null && GPGService.Instance.m_bGPGSignedIn)
 		{
 			OnGPGSignedComplete ();
 		}
@@ -66,6 +66,24 @@ public class MainMenu : MonoBehaviour
 			m_pBtnGooglePlayGame.gameObject.SetActive (true);
 		}
     }
+
+	/// <summary>
+	/// The services outlive the menu, so its listeners go with it.
+	/// </summary>
+	void OnDestroy()
+	{
+		DHCrossPromotion.Instance.OnLoadProjectInfoFinish.RemoveListener (OnProjectInfoLoaded);
+
+		if (GPGService.Instance != null)
+		{
+			GPGService.Instance.OnSignInSuccess.RemoveListener (OnGPGSignedComplete);
+		}
+
+		if (IAPManager.Instance != null)
+		{
+			IAPManager.Instance.OnPurchasedNoAds.RemoveListener (OnPurchaseNoADs);
+		}
+	}
 
 	/// <summary>
 	/// After sign-in, the sign-in button is swapped for the achievements and leaderboard buttons.

@@ -74,6 +74,13 @@ public class ServiceTests
         Assert.Null(AdmobManager.Instance.m_pBannerView);
         w.Until(() => w.Server.Logs.Any(l => l["category"] == "eventBuyItem" && l["message"].EndsWith("No ADS")));
 
+        // A menu gone with its scene hears no later purchase.
+        Object.Destroy(World.Find("MainMenu"));
+        w.Frames(0.05f);
+        UnityPurchasing.LetNextPurchaseThroughForTest();
+        IAPManager.Instance.BuyNonConsumable(IAPManager.m_sProductNoAds);
+        w.Until(() => w.Server.Logs.Count(l => l["category"] == "eventBuyItem") == 2);
+
         IAPManager.Instance.RestorePurchases();
         Assert.Contains("Not supported on this platform. Current = Android", w.Output.ToString());
     }

@@ -23,9 +23,8 @@ public class AnimUI : MonoBehaviour
         }
         set
         {
-            // This setter writes world position, while Update eases anchoredPosition toward the
-            // same value.
-            transform.position = value;
+            // Places the element at once where Update eases anchoredPosition to.
+            GetComponent<RectTransform>().anchoredPosition = value;
             vEndPos = value;
         }
     }
@@ -59,7 +58,7 @@ public class AnimUI : MonoBehaviour
     void Update()
     {
         // The factor deltaTime*7.5 is about 0.125 at 60 fps, so one eighth of the remaining
-        // distance is covered each frame.
-        pRectTransform.anchoredPosition = Vector2.LerpUnclamped(pRectTransform.anchoredPosition, vEndPos, Time.deltaTime * 7.5f);
+        // distance is covered each frame; a frame of over 0.13 s ends at the target.
+        pRectTransform.anchoredPosition = Vector2.Lerp(pRectTransform.anchoredPosition, vEndPos, Time.deltaTime * 7.5f);
     }
 }

@@ -29,6 +29,8 @@ using DG.Tweening;
             // UI 활성화
             if (bShow)
             {
+                // A hide still waiting would switch the object off again.
+                StopAllCoroutines();
                 objDotween.SetActive(bShow);
 
                 // 애니메이션 시간을 가져옴

@@ -33,9 +33,9 @@ public class Item : MonoBehaviour
     void Update()
     {
         // All three ease by deltaTime*7.5, about one eighth of the remaining gap per frame at 60
-        // fps.
-        pRectTransform.anchoredPosition = Vector2.LerpUnclamped(pRectTransform.anchoredPosition, vEndPos, Time.deltaTime * 7.5f);
-        pRectTransform.localScale = Vector2.LerpUnclamped(pRectTransform.localScale, vEndScale, Time.deltaTime * 7.5f);
-        pRectTransform.rotation = Quaternion.LerpUnclamped(pRectTransform.rotation, vEndRotation, Time.deltaTime * 7.5f);
+        // fps; a frame of over 0.13 s ends at the target.
+        pRectTransform.anchoredPosition = Vector2.Lerp(pRectTransform.anchoredPosition, vEndPos, Time.deltaTime * 7.5f);
+        pRectTransform.localScale = Vector2.Lerp(pRectTransform.localScale, vEndScale, Time.deltaTime * 7.5f);
+        pRectTransform.rotation = Quaternion.Lerp(pRectTransform.rotation, vEndRotation, Time.deltaTime * 7.5f);
     }
 }

@@ -269,15 +269,15 @@ public class DHPromoteAppAward : MonoBehaviour
                     m_pSlectItem.m_listObjChildren[i].GetComponent<DHRewardAppContent>().m_pDHApp = app;
                 }
                 // Cleared again below while any interstitial image for the current orientation is
-                // still null, so binding repeats every frame until all are present. Orientations
-                // other than Portrait and Landscape count as loaded.
+                // still null, so binding repeats every frame until all are present. Either portrait
+                // and either landscape count.
                 m_bIsLoadedInfo = true;
 
                 // check icons
                 for (int i = 0; i < m_listDHApps.Count; i++)
                 {
                     DHApp app = m_listDHApps[i];
-                    if (Screen.orientation == ScreenOrientation.Portrait)
+                    if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
                     {
                         if (app.bHasInterstitialPortrait)
                         {
@@ -289,7 +289,7 @@ public class DHPromoteAppAward : MonoBehaviour
                     }
                     else
                     {
-                        if (Screen.orientation == ScreenOrientation.Landscape)
+                        if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
                         {
                             if (app.bHasInterstititaLandscape)
                             {

@@ -220,8 +220,11 @@ namespace UnityEngine
             }
             else if (obj is Component comp)
             {
-                if (comp is MonoBehaviour b && IsLive(b)) Deactivate(b);
-                if (comp is MonoBehaviour d && d.m_bAwoken) Send(d, "OnDestroy");
+                if (comp is MonoBehaviour b)
+                {
+                    if (IsLive(b)) Deactivate(b);
+                    if (b.m_bAwoken) Send(b, "OnDestroy");
+                }
                 comp.m_bDestroyed = true;
                 comp.gameObject.m_listComponents.Remove(comp);
             }

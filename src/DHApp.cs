@@ -64,7 +64,7 @@ public class DHApp
         }
     }
 
-    public bool bHasInterstititaLandscape
+    public bool bHasInterstitialLandscape
     {
         get
         {

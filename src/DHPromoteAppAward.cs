@@ -291,7 +291,7 @@ public class DHPromoteAppAward : MonoBehaviour
                     {
                         if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
                         {
-                            if (app.bHasInterstititaLandscape)
+                            if (app.bHasInterstitialLandscape)
                             {
                                 if (app.GetImageInterstitialLandscape() == null)
                                 {

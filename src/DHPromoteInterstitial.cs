@@ -144,7 +144,7 @@ public class DHPromoteInterstitial : MonoBehaviour {
                 // landscape image and either portrait the portrait one.
                 // The flag is cleared below while the app's image for the orientation is missing.
                 m_bIsLoadedInfo = true;
-                if (m_pDHApp.bHasInterstitialPortrait || m_pDHApp.bHasInterstititaLandscape )
+                if (m_pDHApp.bHasInterstitialPortrait || m_pDHApp.bHasInterstitialLandscape )
                 {
 
                     if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
@@ -154,7 +154,7 @@ public class DHPromoteInterstitial : MonoBehaviour {
                             m_pImgAppInterstitial.GetComponent<ImageLoading>().SetSprite(m_pDHApp.GetImageInterstitialLandscape());
 
                         }
-                        else if (m_pDHApp.bHasInterstititaLandscape)
+                        else if (m_pDHApp.bHasInterstitialLandscape)
                         {
                             m_bIsLoadedInfo = false;
                         }

@@ -92,7 +92,7 @@ public class DHRewardAppContent : MonoBehaviour {
                 // shows the default banner.
                 if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
                 {
-                    if (m_pDHApp.bHasInterstititaLandscape)
+                    if (m_pDHApp.bHasInterstitialLandscape)
                     {
                         if (m_pDHApp.GetImageInterstitialLandscape() != null)
                         {

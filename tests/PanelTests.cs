@@ -132,7 +132,7 @@ public class PanelTests
         w.Until(() => slots.All(c => c.m_bIsLoadedInfo));
         foreach (DHRewardAppContent c in slots)
         {
-            bool bHasImage = bInstalled ? c.m_pDHApp.bHasInterstititaLandscape : c.m_pDHApp.bHasInterstitialPortrait;
+            bool bHasImage = bInstalled ? c.m_pDHApp.bHasInterstitialLandscape : c.m_pDHApp.bHasInterstitialPortrait;
             Sprite image = bInstalled ? c.m_pDHApp.m_pSpriteInterstitialLandscape : c.m_pDHApp.m_pSpriteInterstitialPortrait;
             Assert.Equal(bHasImage ? image : c.m_pSpriteDefaultBanner, c.m_pImgBanner.m_pImgMain.sprite);
         }

@@ -336,7 +336,6 @@ public class DHCrossPromotion : MonoBehaviour
     {
         Debug.Log("DHCrossPromotion: Getting promote data by category id!");
 
-        WWWForm form = new WWWForm();
         string link = m_sHostUrl + m_sGetAppList + "?platform=" + m_sPlatform + "&cat_id=" + nCatID;
 
         Debug.Log("Link: " + link);
@@ -434,7 +433,7 @@ public class DHCrossPromotion : MonoBehaviour
     #region Images
     public void DownLoadImage(DHApp pDHApp, string sLink, GameImageType eImgType)
     {
-        StartCoroutine(GetImage(pDHApp, sLink, new OnOnImageDownloaded(OnImageDownloaded), eImgType));
+        StartCoroutine(GetImage(pDHApp, sLink, OnImageDownloaded, eImgType));
     }
 
     IEnumerator GetImage(DHApp pDHApp, string sLink, OnOnImageDownloaded DownloadedCallBack, GameImageType eImgType)
@@ -546,8 +545,7 @@ public class DHCrossPromotion : MonoBehaviour
         if (m_listPromoteApps.Count == 0)
             return null;
 
-        int nRandomIndex = 0;
-        nRandomIndex = Random.Range(0, m_listPromoteApps.Count);
+        int nRandomIndex = Random.Range(0, m_listPromoteApps.Count);
 
         return m_listPromoteApps[nRandomIndex];
     }
@@ -564,8 +562,7 @@ public class DHCrossPromotion : MonoBehaviour
 
         for (int i = 0; i < nCount; i++)
         {
-            int nRandomIndex = 0;
-            nRandomIndex = Random.Range(0, idList.Count);
+            int nRandomIndex = Random.Range(0, idList.Count);
 
             if (idList.Count == 0)
             {

@@ -57,9 +57,6 @@ public class DHPromoteIcons : MonoBehaviour {
 
     void OnButtonClick(Button pButton, int nIndex)
     {
-        Button m_pBtnBanner = m_listBtnIcons[ nIndex ];
-
-
         if ( m_bIsLoadedInfo )
         {
             // Opens the store only after all icons are bound, so the index is within the list.
@@ -128,8 +125,6 @@ public class DHPromoteIcons : MonoBehaviour {
                 // The first ready frame only picks one app per button. Icons are assigned on the
                 // next frame.
                 m_listDHApps = DHCrossPromotion.Instance.GetRandomApp( m_listBtnIcons.Count);
-                int nDHAppLength = m_listDHApps.Count;
-                int nIconLength = m_listBtnIcons.Count;
             }
             else
             {

@@ -124,23 +124,23 @@ public class AchievementManager
                 bool bIsResult = false;
                 if (achievement.m_eCondition == Condition.LESS_THAN)
                 {
-                    bIsResult = nPlayerValue < achievement.m_nGoalValue ? true : false;
+                    bIsResult = nPlayerValue < achievement.m_nGoalValue;
                 }
                 else if (achievement.m_eCondition == (Condition.EQUAL | Condition.LESS_THAN))
                 {
-                    bIsResult = nPlayerValue <= achievement.m_nGoalValue ? true : false;
+                    bIsResult = nPlayerValue <= achievement.m_nGoalValue;
                 }
                 else if (achievement.m_eCondition == Condition.GREATER_THAN)
                 {
-                    bIsResult = nPlayerValue > achievement.m_nGoalValue ? true : false;
+                    bIsResult = nPlayerValue > achievement.m_nGoalValue;
                 }
                 else if (achievement.m_eCondition == (Condition.EQUAL | Condition.GREATER_THAN))
                 {
-                    bIsResult = nPlayerValue >= achievement.m_nGoalValue ? true : false;
+                    bIsResult = nPlayerValue >= achievement.m_nGoalValue;
                 }
                 else if (achievement.m_eCondition == Condition.EQUAL)
                 {
-                    bIsResult = nPlayerValue == achievement.m_nGoalValue ? true : false;
+                    bIsResult = nPlayerValue == achievement.m_nGoalValue;
                 }
 
                 if (bIsResult == true)

@@ -24,7 +24,7 @@ public class ObjectPoolScript : MonoBehaviour {
 
 		for (int i = 0; i < pooledAmount; i++)
 		{
-			GameObject pObject = (GameObject)Instantiate (pooledObject);
+			GameObject pObject = Instantiate (pooledObject);
 			pObject.SetActive (false);
 			pooledObjects.Add (pObject);
 		}
@@ -37,7 +37,7 @@ public class ObjectPoolScript : MonoBehaviour {
 			// Destroyed entries compare equal to null and are refilled in place.
 			if(pooledObjects[i] == null)
 			{
-				GameObject pObject = (GameObject)Instantiate (pooledObject);
+				GameObject pObject = Instantiate (pooledObject);
 				pObject.SetActive (false);
 				pooledObjects [i] = pObject;
 				return pooledObjects[i];
@@ -53,7 +53,7 @@ public class ObjectPoolScript : MonoBehaviour {
 
 		if (willGrow) 
 		{
-			GameObject pObject = (GameObject)Instantiate (pooledObject);
+			GameObject pObject = Instantiate (pooledObject);
 			pooledObjects.Add (pObject);
 			return pObject;
 		}

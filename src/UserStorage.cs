@@ -120,16 +120,16 @@ public class UserStorage : MonoBehaviour
         System.Type cType = typeof(T);
         if (cType == typeof(int))
         {
-            cResult = (T)System.Convert.ChangeType(PlayerPrefs.GetInt(sKey), typeof(T));
+            cResult = System.Convert.ChangeType(PlayerPrefs.GetInt(sKey), typeof(T));
         }
         else if (cType == typeof(string))
         {
-            cResult = (T)System.Convert.ChangeType(PlayerPrefs.GetString(sKey), typeof(T));
+            cResult = System.Convert.ChangeType(PlayerPrefs.GetString(sKey), typeof(T));
         }
         else if (cType == typeof(bool))
         {
             // Stored ints convert to bool by a nonzero test: 1 gives true and 0 gives false.
-            cResult = (T)System.Convert.ChangeType(PlayerPrefs.GetInt(sKey), typeof(T));
+            cResult = System.Convert.ChangeType(PlayerPrefs.GetInt(sKey), typeof(T));
         }
 
         return (T)cResult;

@@ -1,4 +1,4 @@
-// Jobs 16, 18, 19, 24 and 25: the main menu and intro, user storage, sound, tabs and the slide switch.
+// The main menu and intro, user storage, sound, tabs and the slide switch.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

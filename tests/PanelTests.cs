@@ -1,4 +1,4 @@
-// Jobs 3 to 9: the cross-promotion panels of the menu scene against the promotion-server stand-in,
+// The cross-promotion panels of the menu scene against the promotion-server stand-in,
 // and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;

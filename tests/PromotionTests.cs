@@ -1,4 +1,4 @@
-// Jobs 1, 2 and 10: loading the project and its apps from the promotion-server stand-in (and from
+// Loading the project and its apps from the promotion-server stand-in (and from
 // the cache when it is down), images on demand, and the analytics log.
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Jobs 11 to 15 and 17: Play Games, achievements, the No Ads purchase, rewarded video, banner ads
-// and the revive popup, through the project's classes (the menu scene where the job starts there).
+// Play Games, achievements, the No Ads purchase, rewarded video, banner ads
+// and the revive popup, through the project's classes (and the menu scene, where a player starts them).
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 20 to 23 and 26: languages, scene navigation, rate link, tweened show/hide and the small widgets.
+// Languages, scene navigation, rate link, tweened show/hide and the small widgets.
 using System.IO;
 using System.Linq;
 using DG.Tweening;
@@ -145,9 +145,9 @@ public class WidgetTests
         ObjectFollow follow = new GameObject("Camera").AddComponent<ObjectFollow>();
         follow.target = target.transform;
         target.transform.position = new Vector3(10, 0, 0);
-        w.Frames(0.02f, 0.02f);
+        w.Frames(Engine.FixedStep, Engine.FixedStep);
         target.transform.position = new Vector3(20, 0, 0);
-        w.Frames(0.02f, 0.02f);
+        w.Frames(Engine.FixedStep, Engine.FixedStep);
         Assert.Equal(1f, follow.transform.position.x, 3);
 
         GameObject plain = new GameObject("Plain"), body = new GameObject("Body"), kinematic = new GameObject("Kinematic");
